@@ -1,12 +1,6 @@
 using System;
 using System.Net;
 
-using Codice.Client.BaseCommands;
-using Codice.Client.BaseCommands.TicketResolver;
-using Codice.Client.Common;
-using Codice.CM.Common;
-using Codice.Utils;
-
 namespace Codice.Client.Extension
 {
     /// <summary>
