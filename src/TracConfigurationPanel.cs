@@ -419,9 +419,9 @@ namespace Codice.Client.Extension
         {
             if(showTicketUrl == null || showTicketUrl == string.Empty)
                 return string.Empty;
-            // The base address is everything before the first "/ticket", so a base path that
-            // itself contains "/ticket" is cut short there.
-            int idx = showTicketUrl.IndexOf(TICKET_RELATIVE_URL);
+            // The base address is everything before the last "/ticket", the one that
+            // GetShowTicketUrl appended, so a base path holding "/ticket" stays whole.
+            int idx = showTicketUrl.LastIndexOf(TICKET_RELATIVE_URL);
             if (idx < 0)
                 return string.Empty;
             return showTicketUrl.Substring(0, idx);
