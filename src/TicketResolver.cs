@@ -28,9 +28,12 @@ namespace Codice.Client.Extension
                 }
                 catch (Exception ex)
                 {
-                    // A message containing any AUTH_EXCEPTION entry, compared case-insensitively
-                    // as a substring, is rethrown at once; any other failure is swallowed and
-                    // retried.
+                    // A failure other than a network error, such as the server's fault for an
+                    // unknown ticket, or a message containing any AUTH_EXCEPTION entry, compared
+                    // case-insensitively as a substring, is rethrown at once; other network
+                    // errors are retried.
+                    if (!(ex is WebException))
+                        throw ex;
                     foreach (string reason in AUTH_EXCEPTION)
                     {
                         if (ex.Message.ToLower().IndexOf(reason.ToLower()) == -1)
@@ -40,7 +43,7 @@ namespace Codice.Client.Extension
                 }
             } while (iCounter < MAX_RETRIES);
 
-            // Reached only after MAX_RETRIES (200) failed attempts with no matching message, so
+            // Reached only after MAX_RETRIES (200) network errors with no matching message, so
             // callers must handle null.
             return null;
         }

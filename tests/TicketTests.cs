@@ -20,7 +20,11 @@ namespace Tests
         public void LoadTaskMapsEachTicketAndLeavesNullWhereNoneCameBack()
         {
             SaveConfig(Entry("", "", mServer.Url + "/login/xmlrpc", TracServer.Password));
+            int before = mServer.Requests.Count;
             PlasticTask[] tasks = new TracExtension().LoadTask(new[] { "1", null, "99", "2" }, "main");
+            // One attempt per ticket, each a 401 challenge and the authenticated call: the
+            // server's fault for 99 is not retried.
+            Assert.InRange(mServer.Requests.Count - before, 0, 6);
 
             Ticket t = (Ticket)tasks[0];
             Assert.Equal(
