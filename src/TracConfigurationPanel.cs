@@ -10,7 +10,7 @@ namespace Codice.Client.Extension
     {
         private Codice.I3.I3Label i3Label2;
         private Codice.I3.I3CheckBox authenticationCheckbox;
-        private Codice.I3.I3TextBox passswordTextBox;
+        private Codice.I3.I3TextBox passwordTextBox;
         private Codice.I3.I3TextBox userTextbox;
         private Codice.I3.I3TextBox serverTextbox;
         private Codice.I3.I3Label passwordLabel;
@@ -25,7 +25,7 @@ namespace Codice.Client.Extension
         {
             // This call is required by the Windows.Forms Designer.
             InitializeComponent();
-            ((TextBox)passswordTextBox).PasswordChar = '●';
+            ((TextBox)passwordTextBox).PasswordChar = '●';
         }
 
         protected override void Dispose( bool disposing )
@@ -48,7 +48,7 @@ namespace Codice.Client.Extension
         private void InitializeComponent()
         {
             System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(TracConfigurationPanel));
-            this.passswordTextBox = new Codice.I3.I3TextBox();
+            this.passwordTextBox = new Codice.I3.I3TextBox();
             this.userTextbox = new Codice.I3.I3TextBox();
             this.passwordLabel = new Codice.I3.I3Label();
             this.userLabel = new Codice.I3.I3Label();
@@ -67,7 +67,7 @@ namespace Codice.Client.Extension
             // mediumPanel
             // 
             this.mediumPanel.Controls.Add(this.authenticationCheckbox);
-            this.mediumPanel.Controls.Add(this.passswordTextBox);
+            this.mediumPanel.Controls.Add(this.passwordTextBox);
             this.mediumPanel.Controls.Add(this.userTextbox);
             this.mediumPanel.Controls.Add(this.passwordLabel);
             this.mediumPanel.Controls.Add(this.userLabel);
@@ -82,7 +82,7 @@ namespace Codice.Client.Extension
             this.mediumPanel.Controls.SetChildIndex(this.userLabel, 0);
             this.mediumPanel.Controls.SetChildIndex(this.passwordLabel, 0);
             this.mediumPanel.Controls.SetChildIndex(this.userTextbox, 0);
-            this.mediumPanel.Controls.SetChildIndex(this.passswordTextBox, 0);
+            this.mediumPanel.Controls.SetChildIndex(this.passwordTextBox, 0);
             this.mediumPanel.Controls.SetChildIndex(this.authenticationCheckbox, 0);
             // 
             // taskOnBranchRadioButton
@@ -115,33 +115,33 @@ namespace Codice.Client.Extension
             // 
             this.separatorLabel.Name = "separatorLabel";
             // 
-            // passswordTextBox
+            // passwordTextBox
             // 
-            this.passswordTextBox.AccessibleDescription = resources.GetString("passswordTextBox.AccessibleDescription");
-            this.passswordTextBox.AccessibleName = resources.GetString("passswordTextBox.AccessibleName");
-            this.passswordTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(resources.GetObject("passswordTextBox.Anchor")));
-            this.passswordTextBox.AutoSize = ((bool)(resources.GetObject("passswordTextBox.AutoSize")));
-            this.passswordTextBox.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("passswordTextBox.BackgroundImage")));
-            this.passswordTextBox.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.passswordTextBox.DelayedTextChangedMilliseconds = 250;
-            this.passswordTextBox.Dock = ((System.Windows.Forms.DockStyle)(resources.GetObject("passswordTextBox.Dock")));
-            this.passswordTextBox.Enabled = ((bool)(resources.GetObject("passswordTextBox.Enabled")));
-            this.passswordTextBox.Font = ((System.Drawing.Font)(resources.GetObject("passswordTextBox.Font")));
-            this.passswordTextBox.ImeMode = ((System.Windows.Forms.ImeMode)(resources.GetObject("passswordTextBox.ImeMode")));
-            this.passswordTextBox.Location = ((System.Drawing.Point)(resources.GetObject("passswordTextBox.Location")));
-            this.passswordTextBox.MaxLength = ((int)(resources.GetObject("passswordTextBox.MaxLength")));
-            this.passswordTextBox.Multiline = ((bool)(resources.GetObject("passswordTextBox.Multiline")));
-            this.passswordTextBox.Name = "passswordTextBox";
-            this.passswordTextBox.PasswordChar = ((char)(resources.GetObject("passswordTextBox.PasswordChar")));
-            this.passswordTextBox.RightToLeft = ((System.Windows.Forms.RightToLeft)(resources.GetObject("passswordTextBox.RightToLeft")));
-            this.passswordTextBox.ScrollBars = ((System.Windows.Forms.ScrollBars)(resources.GetObject("passswordTextBox.ScrollBars")));
-            this.passswordTextBox.Size = ((System.Drawing.Size)(resources.GetObject("passswordTextBox.Size")));
-            this.passswordTextBox.TabIndex = ((int)(resources.GetObject("passswordTextBox.TabIndex")));
-            this.passswordTextBox.Text = resources.GetString("passswordTextBox.Text");
-            this.passswordTextBox.TextAlign = ((System.Windows.Forms.HorizontalAlignment)(resources.GetObject("passswordTextBox.TextAlign")));
-            this.passswordTextBox.Visible = ((bool)(resources.GetObject("passswordTextBox.Visible")));
-            this.passswordTextBox.WordWrap = ((bool)(resources.GetObject("passswordTextBox.WordWrap")));
-            this.passswordTextBox.TextChanged += new System.EventHandler(this.Textbox_TextChanged);
+            this.passwordTextBox.AccessibleDescription = resources.GetString("passwordTextBox.AccessibleDescription");
+            this.passwordTextBox.AccessibleName = resources.GetString("passwordTextBox.AccessibleName");
+            this.passwordTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(resources.GetObject("passwordTextBox.Anchor")));
+            this.passwordTextBox.AutoSize = ((bool)(resources.GetObject("passwordTextBox.AutoSize")));
+            this.passwordTextBox.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("passwordTextBox.BackgroundImage")));
+            this.passwordTextBox.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.passwordTextBox.DelayedTextChangedMilliseconds = 250;
+            this.passwordTextBox.Dock = ((System.Windows.Forms.DockStyle)(resources.GetObject("passwordTextBox.Dock")));
+            this.passwordTextBox.Enabled = ((bool)(resources.GetObject("passwordTextBox.Enabled")));
+            this.passwordTextBox.Font = ((System.Drawing.Font)(resources.GetObject("passwordTextBox.Font")));
+            this.passwordTextBox.ImeMode = ((System.Windows.Forms.ImeMode)(resources.GetObject("passwordTextBox.ImeMode")));
+            this.passwordTextBox.Location = ((System.Drawing.Point)(resources.GetObject("passwordTextBox.Location")));
+            this.passwordTextBox.MaxLength = ((int)(resources.GetObject("passwordTextBox.MaxLength")));
+            this.passwordTextBox.Multiline = ((bool)(resources.GetObject("passwordTextBox.Multiline")));
+            this.passwordTextBox.Name = "passwordTextBox";
+            this.passwordTextBox.PasswordChar = ((char)(resources.GetObject("passwordTextBox.PasswordChar")));
+            this.passwordTextBox.RightToLeft = ((System.Windows.Forms.RightToLeft)(resources.GetObject("passwordTextBox.RightToLeft")));
+            this.passwordTextBox.ScrollBars = ((System.Windows.Forms.ScrollBars)(resources.GetObject("passwordTextBox.ScrollBars")));
+            this.passwordTextBox.Size = ((System.Drawing.Size)(resources.GetObject("passwordTextBox.Size")));
+            this.passwordTextBox.TabIndex = ((int)(resources.GetObject("passwordTextBox.TabIndex")));
+            this.passwordTextBox.Text = resources.GetString("passwordTextBox.Text");
+            this.passwordTextBox.TextAlign = ((System.Windows.Forms.HorizontalAlignment)(resources.GetObject("passwordTextBox.TextAlign")));
+            this.passwordTextBox.Visible = ((bool)(resources.GetObject("passwordTextBox.Visible")));
+            this.passwordTextBox.WordWrap = ((bool)(resources.GetObject("passwordTextBox.WordWrap")));
+            this.passwordTextBox.TextChanged += new System.EventHandler(this.Textbox_TextChanged);
             // 
             // userTextbox
             // 
@@ -360,7 +360,7 @@ namespace Codice.Client.Extension
             if(authenticationCheckbox.Checked)
             {
                 CheckField(userLabel.Text, userTextbox.Text); 
-                CheckField(passwordLabel.Text, passswordTextBox.Text); 
+                CheckField(passwordLabel.Text, passwordTextBox.Text); 
             }
         }
 
@@ -375,7 +375,7 @@ namespace Codice.Client.Extension
             conf.ShowTicketUrl = GetShowTicketUrl(RemoveLastSeparator(serverTextbox.Text));
             // User and password are stored even when authentication is unchecked.
             conf.User = userTextbox.Text;
-            conf.Password = passswordTextBox.Text;
+            conf.Password = passwordTextBox.Text;
             return conf;
         }
 
@@ -411,7 +411,7 @@ namespace Codice.Client.Extension
             // only the latter carries the optional "/login" segment.
             serverTextbox.Text = GetBaseTracUrl(conf.ShowTicketUrl);
             userTextbox.Text = conf.User;
-            passswordTextBox.Text = conf.Password;
+            passwordTextBox.Text = conf.Password;
             authenticationCheckbox.Checked = RequireAuthentication(conf.XmlRpcUrl);
         }
 
@@ -441,7 +441,7 @@ namespace Codice.Client.Extension
         void authenticationCheckbox_CheckedChanged(object sender, System.EventArgs e)
         {
             userTextbox.Enabled = authenticationCheckbox.Checked;
-            passswordTextBox.Enabled = authenticationCheckbox.Checked;
+            passwordTextBox.Enabled = authenticationCheckbox.Checked;
             OnConfigurationDirty(sender, e);
         }
 

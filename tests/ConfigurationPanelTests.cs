@@ -29,7 +29,7 @@ namespace Tests
         {
             Field(mPanel, "serverTextbox").Text = server;
             Field(mPanel, "userTextbox").Text = user;
-            Field(mPanel, "passswordTextBox").Text = password;
+            Field(mPanel, "passwordTextBox").Text = password;
             ((CheckBox)Field(mPanel, "authenticationCheckbox")).Checked = authentication;
         }
 
@@ -66,10 +66,10 @@ namespace Tests
             BaseConfigurationPanel panel = new TracGuiConfiguration().GetConfigurationPanel();
             panel.SetConfiguration(mPanel.GetConfiguration());
 
-            string[] fields = { "serverTextbox", "userTextbox", "passswordTextBox" };
+            string[] fields = { "serverTextbox", "userTextbox", "passwordTextBox" };
             Assert.Equal(new[] { "http://example.org/tickets", "joe", "secret" }, fields.Select(f => Field(panel, f).Text));
             Assert.False(((CheckBox)Field(panel, "authenticationCheckbox")).Checked);
-            Assert.False(Field(panel, "userTextbox").Enabled || Field(panel, "passswordTextBox").Enabled);
+            Assert.False(Field(panel, "userTextbox").Enabled || Field(panel, "passwordTextBox").Enabled);
         }
 
         [Fact]
