@@ -61,7 +61,7 @@ class Program
                     Console.WriteLine("repository '{0}': prefix '{1}', task {2}", c.ReposiotyName, c.PlasticPrefix, c.TaskId);
                 return 0;
             case "query":
-                ITicketHandler handler = TracExtension.GetConnectionWithBasiAuthentication(args[1], args[2], args[3]);
+                ITicketHandler handler = TracExtension.GetConnectionWithBasicAuthentication(args[1], args[2], args[3]);
                 Console.WriteLine(string.Join(" ", handler.Query(args[4])));
                 return 0;
             case "configure":

@@ -69,7 +69,7 @@ namespace Codice.Client.Extension
         /// <param name="url">The XML-RPC url.</param>
         /// <param name="userName">The userName.</param>
         /// <param name="password">The password.</param>
-        public static ITicketHandler GetConnectionWithBasiAuthentication(
+        public static ITicketHandler GetConnectionWithBasicAuthentication(
             string url,
             string userName,
             string password)
@@ -91,7 +91,7 @@ namespace Codice.Client.Extension
             {
                 Ticket t = null;
 
-                ITicketHandler handler = GetConnectionWithBasiAuthentication(
+                ITicketHandler handler = GetConnectionWithBasicAuthentication(
                     mConfig.GetXmlRpcUrl(repName),
                     mConfig.GetUser(repName),
                     mConfig.GetPassword(repName));

@@ -8,7 +8,7 @@ namespace Codice.Client.Extension
         public void TestConnection(BaseExtensionConfiguration config)
         {
             TracExtensionConfiguration tracConfig = config as TracExtensionConfiguration;
-            ITicketHandler handler = TracExtension.GetConnectionWithBasiAuthentication(
+            ITicketHandler handler = TracExtension.GetConnectionWithBasicAuthentication(
                  tracConfig.XmlRpcUrl,
                  tracConfig.User,
                  tracConfig.Password);

@@ -63,7 +63,7 @@ namespace Tests
         [Fact]
         public void TestConnectionToAClosedPortThrowsTheNetworkError()
         {
-            ITicketHandler handler = TracExtension.GetConnectionWithBasiAuthentication(
+            ITicketHandler handler = TracExtension.GetConnectionWithBasicAuthentication(
                 "http://127.0.0.1:" + TracServer.FreePort() + "/xmlrpc", "", "");
             Assert.Throws<WebException>(() => TicketResolver.TestConnection(handler, 1));
         }
@@ -71,7 +71,7 @@ namespace Tests
         [Fact]
         public void QueryReturnsTheMatchingIds()
         {
-            ITicketHandler handler = TracExtension.GetConnectionWithBasiAuthentication(
+            ITicketHandler handler = TracExtension.GetConnectionWithBasicAuthentication(
                 mServer.Url + "/login/xmlrpc", TracServer.User, TracServer.Password);
             Assert.Equal(new[] { 1, 2 }, handler.Query("status!=closed"));
         }
