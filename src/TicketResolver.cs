@@ -22,9 +22,7 @@ namespace Codice.Client.Extension
                 {
                     iCounter++;
 
-                    Ticket tckCmdTicket = new Ticket(tckHandler.GetTicket(ticketId));
-
-                    return tckCmdTicket;
+                    return new Ticket(tckHandler.GetTicket(ticketId));
                 }
                 catch (Exception ex)
                 {
@@ -62,7 +60,7 @@ namespace Codice.Client.Extension
                 try
                 {
                     iCounter++;
-                    Ticket tckCmdTicket = new Ticket(tckHandler.GetTicket(ticketId));
+                    new Ticket(tckHandler.GetTicket(ticketId));
                     return;
                 }
                 catch (Exception ex)

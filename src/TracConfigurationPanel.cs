@@ -25,7 +25,7 @@ namespace Codice.Client.Extension
         {
             // This call is required by the Windows.Forms Designer.
             InitializeComponent();
-            ((TextBox)passwordTextBox).PasswordChar = '●';
+            passwordTextBox.PasswordChar = '●';
         }
 
         protected override void Dispose( bool disposing )

@@ -144,7 +144,7 @@ namespace Codice.Client.Extension
             }
 
             // validate if it is not a number
-            long taskId = -0;
+            long taskId = 0;
             try
             {
                 taskId = long.Parse(task);
